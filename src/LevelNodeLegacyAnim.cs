@@ -1,0 +1,62 @@
+using UnityEngine;
+
+public class LevelNodeLegacyAnim : MonoBehaviour 
+{
+	private WMWind_Legacy windScript;
+
+	public bool useWind = true;
+	
+	public string clearedName;
+	public string clearedIdleName;
+	public string clearedIdleWindyName;
+	public string clearedIdleWindyClickedName;
+	public string lockedIdleName;
+	public string lockedIdleClickedName;
+	public string unlockedName;
+	public string hiddenIdleName;
+	
+	AnimationState cleared;
+	AnimationState clearedIdle;
+	AnimationState clearedIdleWindy;
+	AnimationState clearedIdleWindyClicked;
+	AnimationState lockedIdle;
+	AnimationState lockedIdleClicked;
+	AnimationState unlocked;
+	AnimationState hiddenIdle;
+
+	void Start () 
+	{
+		clearedIdleWindy = animation[clearedIdleWindyName];
+		if (useWind)
+		{
+			windScript = gameObject.AddComponent<WMWind_Legacy>();
+			clearedIdleWindy.enabled = true;
+		}
+		else clearedIdleWindy.enabled = false;
+		// The windy idle sits on layer 1 with weight driven by wind, so it blends over the base
+		// clips from nothing up to full.
+		clearedIdleWindy.layer = 1;
+		clearedIdleWindy.weight = 0f;
+	}
+
+	void Update () 
+	{
+		// These two clip names are fixed in code, not taken from the name fields, so the model
+		// must carry clips with exactly these names.
+		if (animation["lvlnode_cleared"].normalizedTime > 0.9f)
+		{
+			animation.CrossFade("lvlnode_cleared_idle", 0.1f);
+		}
+		
+		if (useWind)
+		{
+			// newWind ranges 0 to 1, matching an animation weight.
+			clearedIdleWindy.weight = windScript.newWind;
+		}
+	}
+	
+	public void Clicked()
+	{
+		animation.CrossFade(clearedIdleWindyClickedName);
+	}
+}

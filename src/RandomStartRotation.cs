@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Each flagged axis gets a random angle in its range; unflagged axes keep the current angle.
+/// </summary>
+public class RandomStartRotation : MonoBehaviour {
+
+    public bool x = false, y = false, z = false;
+    public float minX, maxX, minY, maxY, minZ, maxZ;
+
+    private float xVal, yVal, zVal;
+
+	void Start () {
+        if (x) {
+            xVal = Random.Range(minX, maxX);
+        } else {
+            // Unflagged axes read world-space angles but are written back as local rotation below.
+            xVal = transform.rotation.eulerAngles.x;
+        }
+
+        if (y) {
+            yVal = Random.Range(minY, maxY);
+        } else {
+            yVal = transform.rotation.eulerAngles.y;
+        }
+
+        if (z) {
+            zVal = Random.Range(minZ, maxZ);
+        } else {
+            zVal = transform.rotation.eulerAngles.z;
+        }
+
+        transform.localRotation = Quaternion.Euler(xVal, yVal, zVal);
+	}
+	
+	void Update () {
+	
+	}
+}
