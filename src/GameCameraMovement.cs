@@ -160,6 +160,8 @@ public class GameCameraMovement : CameraMovementBase
             return;
         }
 
+        // Only a change from one snake to another counts as swapping birds.
+        bool l_Swapped = m_CurSnake != null;
         if (m_CurSnake != null)
         {
             m_CurSnake.GetComponent<Snake>().m_DropControls -= ResetSnake;
@@ -175,6 +177,11 @@ public class GameCameraMovement : CameraMovementBase
             m_CurSnake.GetComponent<Snake>().GotSelected();
 
             m_CurSnakeColor = m_CurSnake.GetComponent<Snake>().m_SnakeColor;
+
+            if (l_Swapped && SwappedBird != null)
+            {
+                SwappedBird();
+            }
         }
     }
 

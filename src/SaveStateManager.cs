@@ -155,10 +155,12 @@ public class SaveStateManager
         get { return m_IsFull;}
         set 
         {
-            // Setting false still leaves "IF" in the map, so after a save and reload IsFull comes
-            // back true.
-            if(!m_ValMap.ContainsKey("IF"))
-                m_ValMap.Add("IF","true"); 
+            // The "IF" key stands only while the game is full, so an unpaid answer is saved as
+            // free.
+            if(value)
+                m_ValMap["IF"] = "true";
+            else
+                m_ValMap.Remove("IF");
                 
             m_IsFull = value;
         }

@@ -62,7 +62,7 @@ public class VertexAnimationCache
 						
 						for(int pointLoop = 0; pointLoop < num_points; pointLoop++) {
                             Vector3 point = new Vector3();
-                            UnitySerialize.Load<Vector3>(ref reader, ref point);
+                            UnitySerialize.Load(ref reader, ref point);
 							pointList.Add(point);
 						}
 						
