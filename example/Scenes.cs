@@ -387,6 +387,8 @@ public static class Scenes
 		LastLevelUnlock l_LLU = l_L3.gameObject.AddComponent<LastLevelUnlock>();
 		l_LLU.m_Levels = new List<GameObject> { l_L1.gameObject, l_L2.gameObject };
 		l_LLU.m_AttachJoints = new List<GameObject> { l_L1.gameObject, l_L2.gameObject };
+		l_LLU.m_UnlockDelay = 1;
+		l_LLU.m_UnlockAllDelay = 2;
 		l_LLU.trailFX = Prefab("TrailFX", typeof(ParticleSystem));
 		l_LLU.splashFX = Prefab("SplashFX");
 

@@ -234,13 +234,14 @@ namespace UnityEngine
         public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
     }
 
-    // No controller asset: parameters spring up when set, the host sets layerCount, each layer's current state is
-    // the one last played there (1 s long), untagged.
+    // No controller asset: parameters spring up when set, the host sets layerCount and the states' tags, each
+    // layer's current state is the one last played there (1 s long).
     public class Animator : Behaviour
     {
         int m_LayerCount = 1;
         float m_Speed = 1;
         bool m_LogWarnings = true;
+        List<int> m_TagStates = new List<int>(), m_Tags = new List<int>();   // state name hash -> tag hash
 
         // Runtime part (a copy starts afresh): parameters by name hash; per layer its weight, current state, time.
         [NonSerialized] List<int> m_ParamIds = new List<int>();
@@ -289,6 +290,13 @@ namespace UnityEngine
         // Set by the host (the controller would give it).
         public int layerCount { get { return m_LayerCount; } set { m_LayerCount = value; } }
 
+        // Host-facing, as the controller would give it: the tag of a state (untagged states have none).
+        public void SetStateTag(string stateName, string tag)
+        {
+            m_TagStates.Add(StringToHash(stateName));
+            m_Tags.Add(StringToHash(tag));
+        }
+
         // The per-layer arrays sized to layerCount; the base layer weighs 1, new layers 0.
         void Fit()
         {
@@ -308,7 +316,8 @@ namespace UnityEngine
         {
             Fit();
             if (layerIndex >= m_LayerCount) return new AnimatorStateInfo();
-            return new AnimatorStateInfo(m_States[layerIndex], 0, m_Times[layerIndex]);
+            int t = m_TagStates.IndexOf(m_States[layerIndex]);
+            return new AnimatorStateInfo(m_States[layerIndex], t < 0 ? 0 : m_Tags[t], m_Times[layerIndex]);
         }
 
         // Layer -1 is the base layer; without a time the state starts at 0, or goes on when it is already current.
