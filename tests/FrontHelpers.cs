@@ -9,23 +9,11 @@ using Object = UnityEngine.Object;
 /// Base of the front-end tests (map, menus, transitions, settings, purchase): a fresh engine and data folder with
 /// the example's scenes registered; any error the engine logs fails the test. Frames run as the example runs them.
 /// </summary>
-public abstract class FrontBase : IDisposable
+public abstract class FrontBase : GameTest
 {
-	protected readonly List<string> Errors = new List<string>();
-	readonly Action<string, string, int> m_Log;
-
 	protected FrontBase()
 	{
-		TestHost.Fresh();
 		Scenes.Register();
-		m_Log = (m, s, t) => { if(t == 2) Errors.Add(m); };
-		Debug.Logged += m_Log;
-	}
-
-	public void Dispose()
-	{
-		Debug.Logged -= m_Log;
-		Assert.Empty(Errors);
 	}
 
 	protected static SaveStateManager SSM { get { return SaveStateManager.Instance(); } }

@@ -8,23 +8,11 @@ using Object = UnityEngine.Object;
 /// Base of the level tests: a fresh engine and data folder with the example's scenes registered; any error the
 /// engine logs fails the test. Drives a level as a player does and reads the grid as the example prints it.
 /// </summary>
-public abstract class LevelBase : IDisposable
+public abstract class LevelBase : GameTest
 {
-	protected readonly List<string> Errors = new List<string>();
-	readonly Action<string, string, int> m_Log;
-
 	protected LevelBase()
 	{
-		TestHost.Fresh();
-		m_Log = (m, s, t) => { if(t == 2) Errors.Add(m); };
-		Debug.Logged += m_Log;
 		Scenes.Register();
-	}
-
-	public void Dispose()
-	{
-		Debug.Logged -= m_Log;
-		Assert.Empty(Errors);
 	}
 
 	protected static GridLogic GL { get { return Object.FindObjectOfType<GridLogic>(); } }

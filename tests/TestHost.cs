@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -37,5 +38,27 @@ public static class TestHost
 	static void Clear(Type a_Type)
 	{
 		a_Type.GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+}
+
+/// <summary>
+/// Base of every test: starts from TestHost.Fresh() and fails the test on any error the engine logs.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly List<string> Logs = new List<string>(), Errors = new List<string>();
+	readonly Action<string, string, int> m_Log;
+
+	protected GameTest()
+	{
+		TestHost.Fresh();
+		m_Log = (m, s, t) => (t == 2 ? Errors : Logs).Add(m);
+		Debug.Logged += m_Log;
+	}
+
+	public void Dispose()
+	{
+		Debug.Logged -= m_Log;
+		Assert.Empty(Errors);
 	}
 }

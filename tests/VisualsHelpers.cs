@@ -10,21 +10,14 @@ using Random = UnityEngine.Random;
 /// Base of the visuals, tools and camera tests: a fresh engine with 0.02 s frames (one fixed step each); an error
 /// the engine logs fails the test. Small builders for what the scripts look up.
 /// </summary>
-public abstract class VisualsBase : IDisposable
+public abstract class VisualsBase : GameTest
 {
 	protected const float Dt = 0.02f;
-	protected readonly List<string> Logs = new List<string>(), Errors = new List<string>();
-	readonly Action<string, string, int> m_Log;
 
 	protected VisualsBase()
 	{
-		TestHost.Fresh();
 		Engine.DeltaTime = Dt;
-		m_Log = (m, s, t) => (t == 2 ? Errors : Logs).Add(m);
-		Debug.Logged += m_Log;
 	}
-
-	public void Dispose() { Debug.Logged -= m_Log; Assert.Empty(Errors); }
 
 	protected static void Run(int a_Frames) { Engine.Frames(a_Frames); }
 	protected static void RunFor(float a_Seconds) { Engine.Frames((int)Math.Round(a_Seconds / Dt)); }
