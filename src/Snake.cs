@@ -10,7 +10,7 @@ public class Snake : IOccupier, ISavesState, IIsResolved, IGridEntryNotified
 {
 	public Color m_SnakeColor = Color.red;
 
-	// Set by whatever is about to kill the snake; it no longer counts as alive.
+	// Set by whatever is about to kill the snake; it can no longer move.
 	public bool m_Killed = false;
 
 	// Set once killed: the snake stays where it is but leaves the grid.
@@ -82,7 +82,7 @@ public class Snake : IOccupier, ISavesState, IIsResolved, IGridEntryNotified
 
 	public bool IsDead()
 	{
-		return m_Killed;
+		return m_Dead;
 	}
 
 	public bool IsSucking()
@@ -287,16 +287,17 @@ public class Snake : IOccupier, ISavesState, IIsResolved, IGridEntryNotified
 	}
 
 	/// <summary>
-	/// The snake dies where it is, stays visible and leaves the grid.
+	/// The snake dies where it is, stays visible and leaves the grid. Controls drop while it still
+	/// counts as alive, so the camera moves on to the snake after it.
 	/// </summary>
 	public void Kill(GameObject a_Killer)
 	{
 		m_Killed = true;
-		m_Dead = true;
 		if(m_DropControls != null)
 		{
 			m_DropControls();
 		}
+		m_Dead = true;
 	}
 
 	/// <summary>

@@ -158,6 +158,16 @@ public class LevelPlayTests : LevelBase
 		AssertRows("*.......", ".aA.....", "##..^.##", "##....##");
 	}
 
+	// Job 6: when the first snake dies, the camera picks the one after it.
+	[Fact]
+	public void DeathOfTheFirstSnakePicksTheNext()
+	{
+		Level("*.......", "Aa....Bb", "^#....##", "########");
+		Key(KeyCode.DownArrow);
+		Assert.True(Snk(0).IsDead());
+		Assert.Same(Snk(1).gameObject, Cam.m_CurSnake);
+	}
+
 	// Job 7 and the goal rules: the goal stays shut while fruit is left (the snake passes over it), opens when the
 	// last is eaten and pulls in a snake that falls into it, a part at a time from the tail (m_Sucking counts
 	// down, Goal2UV pulses), completing AllSnakesInGoal; the goal slots complete FillAllWormHolesGoal when all are covered.
