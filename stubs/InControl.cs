@@ -173,7 +173,6 @@ namespace InControl
 
         public BindingListenOptions ListenOptions = new BindingListenOptions();
 
-        public ReadOnlyCollection<PlayerAction> Actions { get { return mActions.AsReadOnly(); } }
 
         public PlayerAction CreatePlayerAction(string name)
         {

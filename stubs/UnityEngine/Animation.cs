@@ -226,12 +226,10 @@ namespace UnityEngine
 
         internal AnimatorStateInfo(int a_Name, int a_Tag, float a_Time) { m_Name = a_Name; m_Tag = a_Tag; m_Time = a_Time; }
 
-        public int nameHash { get { return m_Name; } }
         public int tagHash { get { return m_Tag; } }
         public float normalizedTime { get { return m_Time; } }
         public float length { get { return 1; } }
         public bool IsName(string name) { return Animator.StringToHash(name) == m_Name; }
-        public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
     }
 
     // No controller asset: parameters spring up when set, the host sets layerCount and the states' tags, each

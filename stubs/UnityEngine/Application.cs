@@ -7,10 +7,8 @@ namespace UnityEngine
 {
     public static class Application
     {
-        internal static int s_LoadedLevel;
         internal static string s_LoadedLevelName = "";
 
-        public static int loadedLevel { get { return s_LoadedLevel; } }
         public static string loadedLevelName { get { return s_LoadedLevelName; } }
         public static int targetFrameRate { get; set; } = -1;
 
@@ -43,7 +41,6 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_LoadedLevel = 0;
             s_LoadedLevelName = "";
             targetFrameRate = -1;
             QualitySettings.s_Level = 0;

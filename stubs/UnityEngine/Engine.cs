@@ -41,7 +41,6 @@ namespace UnityEngine
             if (index < 0) throw new ArgumentException("No scene named " + a_Name);
             foreach (GameObject go in s_Objects.ToArray())
                 if (go.transform.m_Parent == null && !go.m_DontDestroy && !go.m_Asset) DestroyNow(go);
-            Application.s_LoadedLevel = index;
             Application.s_LoadedLevelName = a_Name;
             s_Building = true;
             try { s_Scenes[index].Value(); }

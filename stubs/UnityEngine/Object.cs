@@ -9,13 +9,10 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int s_NextId;
-        int m_Id = ++s_NextId;
         string m_Name = "";
         internal bool m_Destroyed;
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
-        public int GetInstanceID() { return m_Id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -30,7 +27,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Engine.DestroyLater(obj, 0); }
         public static void Destroy(Object obj, float t) { Engine.DestroyLater(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         // Keeps the object's root across Application.LoadLevel.
         public static void DontDestroyOnLoad(Object target)

@@ -171,7 +171,6 @@ namespace UnityEngine
         public Vector4 GetVector(int nameID) { return GetVector(Id(nameID)); }
 
         public void SetColor(string propertyName, Color value) { SetVector(propertyName, value); }
-        public Color GetColor(string propertyName) { return GetVector(propertyName); }
 
         public void SetTexture(string propertyName, Texture value) { m_Props[propertyName] = value; }
         public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
