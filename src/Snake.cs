@@ -132,7 +132,7 @@ public class Snake : IOccupier, ISavesState, IIsResolved, IGridEntryNotified
 		SetCells(l_New);
 		for(int i = 0; i < l_New.Count; ++i)
 		{
-			PlayPart(i, "PlayAnim", Bend(l_Old, i) + "_to_" + Bend(l_New, i));
+			PlayPart(i, false, Bend(l_Old, i) + "_to_" + Bend(l_New, i));
 		}
 
 		if(l_Fruit != null)
@@ -188,20 +188,20 @@ public class Snake : IOccupier, ISavesState, IIsResolved, IGridEntryNotified
 	}
 
 	/// <summary>
-	/// Calls PlayAnim or Pose with a_Anim on the head or body of part a_Idx.
+	/// Plays a_Anim on the head or body of part a_Idx, or shows its end pose.
 	/// </summary>
-	void PlayPart(int a_Idx, string a_Method, string a_Anim)
+	void PlayPart(int a_Idx, bool a_Pose, string a_Anim)
 	{
 		Transform l_Part = Parts()[a_Idx];
 		SnakeHead l_Head = l_Part.GetComponent<SnakeHead>();
+		SnakeBody l_Body = l_Part.GetComponent<SnakeBody>();
 		if(l_Head != null)
 		{
-			if(a_Method == "Pose") l_Head.Pose(a_Anim); else l_Head.PlayAnim(a_Anim);
+			if(a_Pose) l_Head.Pose(a_Anim); else l_Head.PlayAnim(a_Anim);
 		}
 		else
 		{
-			SnakeBody l_Body = l_Part.GetComponent<SnakeBody>();
-			if(a_Method == "Pose") l_Body.Pose(a_Anim); else l_Body.PlayAnim(a_Anim);
+			if(a_Pose) l_Body.Pose(a_Anim); else l_Body.PlayAnim(a_Anim);
 		}
 	}
 
@@ -384,7 +384,7 @@ public class Snake : IOccupier, ISavesState, IIsResolved, IGridEntryNotified
 			for(int i = 0; i < l_Cells.Count; ++i)
 			{
 				string l_Bend = Bend(l_Cells, i);
-				PlayPart(i, "Pose", l_Bend + "_to_" + l_Bend);
+				PlayPart(i, true, l_Bend + "_to_" + l_Bend);
 			}
 		}
 	}
