@@ -52,6 +52,11 @@ public class FinalLevelFruitSpawner : MonoBehaviour {
 		
 		if (timer >= timeBetweenSpawns) {
 			spawnedCount ++;
+			if (hasStarted) {
+				GameObject fruit = Instantiate(fruits[Random.Range(0, fruits.Length)], baseRot.position, baseRot.rotation) as GameObject;
+				fruit.GetComponent<FinalLevelFruitMover>().Velocity((outDir.position - baseRot.position).normalized * fruitSpeed);
+			}
+			timer = 0f;
 		}
 		
 		if (hasStarted) {

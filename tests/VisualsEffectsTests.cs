@@ -264,9 +264,12 @@ public class VisualsEffectsTests : VisualsBase
 		sf.white = new Color32(255, 255, 255, 255);
 		sf.clear = new Color32(255, 255, 255, 0);
 		f.sfx_finalLevelFinished = Prefab("Fanfare");
+		f.fruits = new[] { Prefab("Plum", typeof(FinalLevelFruitMover)), Prefab("Pear", typeof(FinalLevelFruitMover)) };
+		f.baseRot = Go("Base", null, 0, 0, 10).transform;
+		f.outDir = Go("Out", null, 0, 3, 6).transform;
 		FinishLevel(grid);
 		RunFor(4.9f);
-		Assert.False(f.fruitEmitterGO.activeSelf);
+		Assert.False(f.fruitEmitterGO.activeSelf || Fruit().Any());
 		RunFor(0.2f);
 		Assert.True(f.fruitEmitterGO.activeSelf && Named("Fanfare(Clone)").Length == 1);
 		GUITexture fade = Named("Fader(Clone)").Single().GetComponent<GUITexture>();
@@ -280,7 +283,17 @@ public class VisualsEffectsTests : VisualsBase
 		Assert.Equal(0f, fade.color.a);
 		RunFor(0.2f);
 		Assert.True(fade.color.a > 0);
+		// By now fruit come from baseRot every 0.05 s (3 frames), and fly toward outDir at 200/s until past z -50.
+		Transform fruit = Fruit().OrderBy(x => x.position.z).Last();
+		Vector3 p = fruit.position;
+		Run(1);
+		Near(p + V(0, 0.6f, -0.8f) * 200 * Dt, fruit.position, 1e-3f);
+		HashSet<Transform> seen = new HashSet<Transform>();
+		for (int i = 0; i < 60; i++, Run(1)) seen.UnionWith(Fruit());
+		Assert.Equal((26, 6, true), (seen.Count, Fruit().Count(), Fruit().All(x => x.position.z >= -50)));
 	}
+
+	static IEnumerable<Transform> Fruit() { return Named("Plum(Clone)").Concat(Named("Pear(Clone)")).Select(x => x.transform); }
 
 	[Fact]
 	public void FinalLevelFruitMover_AndGoalTrail_DriftSpinAndGo_AndRunFromGoalToVortex()
