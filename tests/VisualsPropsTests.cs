@@ -126,11 +126,13 @@ public class VisualsPropsTests : VisualsBase
 	public void LevelNodeLegacyAnim_GoesFromClearedToIdle_AndPlaysItsClick()
 	{
 		GameObject go = Go("Node");
+		go.SetActive(false);
 		Animation a = Clips(go, "lvlnode_cleared", 1, "lvlnode_cleared_idle", 1, "windy", 1, "windyClick", 1);
+		a.clip = a["lvlnode_cleared"].clip;
 		LevelNodeLegacyAnim n = Add<LevelNodeLegacyAnim>(go);
 		n.clearedIdleWindyName = "windy"; n.clearedIdleWindyClickedName = "windyClick";
-		Run(1);
-		a.Play("lvlnode_cleared");
+		// The default clip plays by itself once the node is enabled.
+		go.SetActive(true);
 		RunFor(0.9f);
 		Assert.False(a.IsPlaying("lvlnode_cleared_idle"));
 		Run(2);

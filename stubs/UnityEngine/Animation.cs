@@ -98,6 +98,8 @@ namespace UnityEngine
         [NonSerialized] List<float> m_QueueFades = new List<float>();
 
         public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; } }
+        // Plays clip when the component is first enabled in a running scene (before the scripts' Start).
+        public bool playAutomatically { get; set; } = true;
         // Setting it sets every state's too.
         public WrapMode wrapMode
         {
@@ -202,6 +204,13 @@ namespace UnityEngine
             foreach (AnimationState s in States) s.Halt();
             m_Queue.Clear();
             m_QueueFades.Clear();
+        }
+
+        internal void AutoPlay()
+        {
+            if (m_Awoken || !enabled || !gameObject.activeInHierarchy) return;
+            m_Awoken = true;
+            if (playAutomatically) Play();
         }
 
         internal override void EngineUpdate(float a_DeltaTime)

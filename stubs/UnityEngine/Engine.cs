@@ -217,11 +217,14 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + a_Method + " has no receiver!");
         }
 
-        // Brings a component's Awake/OnEnable/OnDisable up to date (deferred while a scene builds).
+        // Brings a component's Awake/OnEnable/OnDisable (an Animation's automatic play) up to date (deferred while a
+        // scene builds).
         static void Refresh(Component c)
         {
             MonoBehaviour b = c as MonoBehaviour;
-            if (s_Building || b == null || b.m_Destroyed || b.gameObject.IsAsset) return;
+            if (s_Building || c.m_Destroyed || c.gameObject.IsAsset) return;
+            if (c is Animation) ((Animation)c).AutoPlay();
+            if (b == null) return;
             bool active = b.gameObject.activeInHierarchy;
             if (active && !b.m_Awoken)
             {
