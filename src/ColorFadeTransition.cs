@@ -22,7 +22,7 @@ public class ColorFadeTransition : IScreenTransition
         if(m_CurTime > 0)
         {
             // Fraction done, e.g. TimeToFade 2 with 0.5 left gives 0.75; TimeToFade must not be 0.
-            GetComponent<Renderer>().material.SetVector(0,Vector4.Lerp(m_StartColor,m_EndColor,(m_TimeToFade - m_CurTime)/m_TimeToFade));
+            GetComponent<Renderer>().material.SetVector("_Color",Vector4.Lerp(m_StartColor,m_EndColor,(m_TimeToFade - m_CurTime)/m_TimeToFade));
             m_CurTime = Math.Max(m_CurTime - Time.deltaTime,0);
         }
         else if(m_CurTime == 0)

@@ -245,7 +245,7 @@ public class LevelSelectorCamera : CameraMovementBase
         {
             GameObject go = gridB.GetCell(pressedLevel);
 
-            if (go != null && go.activeSelf && go.GetComponent<LevelNode>().CurrentLevelState >= LevelState.Unlocked)
+            if (go != null && go.activeSelf && go.GetComponent<LevelNode>().CurrentLevelState > LevelState.Locked)
             {
                 gridB.SetSelected(pressedLevel);
             }

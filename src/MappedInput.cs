@@ -100,6 +100,8 @@ public class MappedInput : PlayerActionSet
         catch (Exception e)
         {
             Debug.Log(e.Message);
+            // A saved file that cannot be read gives way to the defaults.
+            if (a_File != DefFile) LoadBindingsFromFile(DefFile);
         }
 
         // This runs even when loading fails, so Menu always answers to Escape.

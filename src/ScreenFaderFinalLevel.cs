@@ -45,6 +45,7 @@ public class ScreenFaderFinalLevel : MonoBehaviour {
 	{
 		delay = newDelay;
 		fadingOut = true;
+		fadingIn = false;
 		guiTexture.color = clear;
 	}
 
@@ -52,6 +53,7 @@ public class ScreenFaderFinalLevel : MonoBehaviour {
 	{
 		delay = newDelay;
 		fadingIn = true;
+		fadingOut = false;
 		guiTexture.color = white;
 	}
 }

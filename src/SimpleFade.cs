@@ -14,6 +14,7 @@ public class SimpleFade : MonoBehaviour
     public Color m_TargetScreenOverlayColor  = new Color(0f,0f,0f,0f);
     float m_CurrentTime = 0f;
     float m_InverseFadeTime = 0f;
+    float m_StartTime = 0f;
     public int m_FadeGUIDepth = -1000;
 
     public FinnishedAction m_OnFadeFinish;
@@ -72,9 +73,8 @@ public class SimpleFade : MonoBehaviour
         }
         else
         {
-            // Advances by fixedDeltaTime once per OnGUI call, and OnGUI can run several times per
-            // frame.
-            m_CurrentTime = System.Math.Min(1,Time.fixedDeltaTime * m_InverseFadeTime + m_CurrentTime);
+            // Progress is the time since the fade started, however many times OnGUI runs per frame.
+            m_CurrentTime = System.Math.Min(1,(Time.time - m_StartTime) * m_InverseFadeTime);
             SetScreenOverlayColor(Color.Lerp(instance.m_CurrentScreenOverlayColor,instance.m_TargetScreenOverlayColor,instance.m_CurrentTime));
         }
     }
@@ -108,6 +108,7 @@ public class SimpleFade : MonoBehaviour
         // The duration must be greater than 0, e.g. 0.5 s gives an inverse time of 2.
         instance.m_InverseFadeTime           = 1/fadeDuration;
         instance.m_CurrentTime               = 0f;
+        instance.m_StartTime                 = Time.time;
 
     }
 

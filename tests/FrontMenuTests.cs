@@ -176,7 +176,7 @@ public class FrontMenuTests : FrontBase
 		l_CF.m_FadeCompleted = () => ++l_Done;
 		l_CF.BeginFade();
 		Step(31);
-		Near(0.5f, l_GO.GetComponent<Renderer>().material.GetVector(0).w);
+		Near(0.5f, l_GO.GetComponent<Renderer>().material.GetVector("_Color").w);
 		Step(30);
 		Assert.Equal(0, l_Done);
 		Step(2);
@@ -184,7 +184,7 @@ public class FrontMenuTests : FrontBase
 		Step(10);
 		Assert.Equal(1, l_Done);
 
-		// SimpleFade: a screen overlay easing to black over 0.5 s (in fixed steps), kept across a load, then gone.
+		// SimpleFade: a screen overlay easing to black over 0.5 s of frame time, kept across a load, then gone.
 		int l_Finished = 0;
 		SimpleFade.StartAlphaFade(new Color(0, 0, 0, 1), 0.5f, () => { ++l_Finished; return false; });
 		SimpleFade l_SF = Find<SimpleFade>();
@@ -192,9 +192,9 @@ public class FrontMenuTests : FrontBase
 		GUI.Item l_Overlay = GUI.Drawn.Single(i => i.image != null);
 		Assert.Equal(-1000, l_Overlay.depth);
 		Assert.Equal(new Rect(-10, -10, 1290, 730), l_Overlay.position);
-		Near(0.4f, ((Texture2D)l_Overlay.image).GetPixel(0, 0).a);
+		Near(1 / 3f, ((Texture2D)l_Overlay.image).GetPixel(0, 0).a);
 		Load("CreditsFromMenu");
-		Step(14);
+		Step(19);
 		Assert.True(l_SF);
 		Assert.Equal(new Color(0, 0, 0, 1), ((Texture2D)l_Overlay.image).GetPixel(0, 0));
 		Step();
@@ -211,5 +211,9 @@ public class FrontMenuTests : FrontBase
 		Assert.Equal(Color.white, l_Fader.GetComponent<GUITexture>().color);
 		Step(2);
 		Assert.InRange(l_Fader.GetComponent<GUITexture>().color.a, 0.9f, 0.99f);
+		// A fade out after it heads for white alone.
+		l_F.FadeOut(0);
+		Step(120);
+		Assert.True(l_Fader.GetComponent<GUITexture>().color.a > 0.9f);
 	}
 }

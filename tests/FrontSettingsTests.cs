@@ -133,6 +133,10 @@ public class FrontSettingsTests : FrontBase
 		l_MI.LoadDefaults();
 		Assert.Equal(new[] { "Z" }, Keys(l_MI.m_Undo));
 		Assert.Equal(new[] { "Escape" }, Keys(l_MI.m_Menu));
+		// A saved file cut short: the defaults stand in.
+		System.IO.File.WriteAllBytes(Application.persistentDataPath + "/SavesDir/Mappings.dat", new byte[] { 9 });
+		Restart();
+		Assert.Equal(new[] { "Z" }, Keys(MappedInput.Instance().m_Undo));
 	}
 
 	[Fact]

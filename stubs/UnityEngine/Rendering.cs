@@ -158,7 +158,6 @@ namespace UnityEngine
         }
 
         T Get<T>(string key, T fallback) { object v; return m_Props.TryGetValue(key, out v) ? (T)v : fallback; }
-        static string Id(int nameID) { return "#" + nameID; }
 
         public bool HasProperty(string propertyName) { return m_Props.ContainsKey(propertyName); }
 
@@ -166,9 +165,7 @@ namespace UnityEngine
         public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 
         public void SetVector(string propertyName, Vector4 value) { m_Props[propertyName] = value; }
-        public void SetVector(int nameID, Vector4 value) { SetVector(Id(nameID), value); }
         public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
-        public Vector4 GetVector(int nameID) { return GetVector(Id(nameID)); }
 
         public void SetColor(string propertyName, Color value) { SetVector(propertyName, value); }
 
