@@ -41,10 +41,10 @@ public class GenericDoodadLegacyAnim : MonoBehaviour {
 		try { idle2 = animation[idle2Name]; } catch (System.Exception e) {}
 		try { 
 			clicked = animation[clickedName]; 
-			// Both idle speeds sit inside the clicked block, so if either idle state is missing
-			// the speed setup and the clamp on the first click clip are skipped together.
+			// Both idle speeds sit inside the clicked block; a doodad with one idle has no second
+			// to set.
 			idle.speed = idle1Speed;
-			idle2.speed = idle2Speed;
+			if (idle2 != null) idle2.speed = idle2Speed;
 			// ClampForever holds the last click frame until ResetAnim fades back, so no snap to
 			// the bind pose shows between clip end and blend.
 			clicked.wrapMode = WrapMode.ClampForever;
@@ -108,8 +108,8 @@ public class GenericDoodadLegacyAnim : MonoBehaviour {
 		// the new click.
 		StopAllCoroutines();
 		// Clicks alternate between the two click clips when a second tap lands while the first is
-		// still playing; after a reset curClickAnim is 0 and the first clip plays again.
-		if (curClickAnim != 1)
+		// still playing; after a reset, or with no second clip, the first clip plays again.
+		if (curClickAnim != 1 || clicked2 == null)
 		{
 			animation.CrossFadeQueued(clickedName, blendInTime, QueueMode.PlayNow);
 			StartCoroutine(ResetAnim(clicked.length, idleName));

@@ -15,10 +15,9 @@ public class InstantiateAttachFX : MonoBehaviour {
 			
 			FXInstance.transform.parent = parentTransform;
 			
-			// Searches this object's children, which include the instance only when
-			// parentTransform is in this hierarchy.
+			// The spawned effect's own systems, wherever parentTransform is.
 			if (animEventTriggedEmission)
-				FXInstancePS = GetComponentsInChildren<ParticleSystem>();
+				FXInstancePS = FXInstance.GetComponentsInChildren<ParticleSystem>();
 			
 		} else {
 			print("No Effect Assigned, or attach transform specified");

@@ -28,10 +28,9 @@ public class InstantiateAttachFXDelay : MonoBehaviour {
 				
 				FXInstance.transform.parent = parentTransform;
 				
-				// Gathers particle systems from this object's children, not from the instance
-				// alone.
+				// Gathers the particle systems of the spawned instance alone.
 				if (animEventTriggedEmission)
-					FXInstancePS = GetComponentsInChildren<ParticleSystem>();
+					FXInstancePS = FXInstance.GetComponentsInChildren<ParticleSystem>();
 				
 			} else {
 				print("No Effect Assigned, or attach transform specified");

@@ -41,11 +41,9 @@ public class LevelNodeLegacyAnim : MonoBehaviour
 
 	void Update () 
 	{
-		// These two clip names are fixed in code, not taken from the name fields, so the model
-		// must carry clips with exactly these names.
-		if (animation["lvlnode_cleared"].normalizedTime > 0.9f)
+		if (animation[clearedName].normalizedTime > 0.9f)
 		{
-			animation.CrossFade("lvlnode_cleared_idle", 0.1f);
+			animation.CrossFade(clearedIdleName, 0.1f);
 		}
 		
 		if (useWind)

@@ -14,20 +14,19 @@ public class RandomStartRotation : MonoBehaviour {
         if (x) {
             xVal = Random.Range(minX, maxX);
         } else {
-            // Unflagged axes read world-space angles but are written back as local rotation below.
-            xVal = transform.rotation.eulerAngles.x;
+            xVal = transform.localRotation.eulerAngles.x;
         }
 
         if (y) {
             yVal = Random.Range(minY, maxY);
         } else {
-            yVal = transform.rotation.eulerAngles.y;
+            yVal = transform.localRotation.eulerAngles.y;
         }
 
         if (z) {
             zVal = Random.Range(minZ, maxZ);
         } else {
-            zVal = transform.rotation.eulerAngles.z;
+            zVal = transform.localRotation.eulerAngles.z;
         }
 
         transform.localRotation = Quaternion.Euler(xVal, yVal, zVal);

@@ -31,7 +31,8 @@ public class SpawnFXOnClickLocation : MonoBehaviour {
             }
         }
 
-        if (Input.GetMouseButtonDown(0)) {
+        // A tap is also reported as a mouse press, so the mouse counts only while nothing touches.
+        if (Input.touchCount == 0 && Input.GetMouseButtonDown(0)) {
             Ray tRay;
             RaycastHit tRayHit;
 

@@ -42,6 +42,8 @@ public class T2StarLegacy : MonoBehaviour
 		}
 		else
 		{
+			// The clamped click stays playing at its end, so it is rewound for Play to show it again.
+			clicked.time = 0f;
 			animation.Play(clickedName);
 		}
 	}

@@ -24,9 +24,8 @@ public class WMSteamboatManager : MonoBehaviour
             child.gameObject.SetActive(false);
         }
         if (Random.Range(1, spawnChanceOneIn + 1) == 1) {
-            // Draws from 1 to childCount-1, so child 0 is never chosen; with one child it returns
-            // 1, which no child matches, so nothing spawns.
-            steamBoatToUse = Random.Range(1, transform.childCount);
+            // Draws one of the child markers, 0 to childCount-1.
+            steamBoatToUse = Random.Range(0, transform.childCount);
             int i = 0;
             foreach (Transform child in transform) {
                 if (i == steamBoatToUse) {

@@ -23,6 +23,8 @@ public class WMWind_Legacy : MonoBehaviour
 		// newWind eases toward the target by about 0.8 × deltaTime per step, so sway builds and
 		// fades over seconds.
 		newWind = Mathf.Lerp (newWind, wind, 0.8f*Time.deltaTime);
+		// OnTriggerStay sets it again before the next step while something overlaps.
+		windRadius = 0f;
 	}
 	
 	void OnTriggerStay(Collider other)

@@ -197,8 +197,8 @@ public class VisualsEffectsTests : VisualsBase
 		kr.PrefabToSpawn = Prefab("Tentacle", typeof(Animator)); kr.spawnChanceOneIn = 1;
 		WMSteamboatManager st = Add<WMSteamboatManager>(s);
 		st.PrefabToSpawn = Prefab("Boat"); st.PrefabToSpawnLeft = Prefab("BoatLeft"); st.spawnChanceOneIn = 1;
-		// Kraken: delay, the one-in-1 draw, marker; steamboat: delay, draw, marker 1 or 2.
-		float[] r = Seeded(5, () => new float[] { Random.Range(1f, 5f), Random.Range(1, 2), Random.Range(0, 3), Random.Range(1f, 5f), Random.Range(1, 2), Random.Range(1, 3) });
+		// Kraken: delay, the one-in-1 draw, marker; steamboat: the same.
+		float[] r = Seeded(5, () => new float[] { Random.Range(1f, 5f), Random.Range(1, 2), Random.Range(0, 3), Random.Range(1f, 5f), Random.Range(1, 2), Random.Range(0, 3) });
 		Run(1);
 		Assert.DoesNotContain(km.Concat(sm), m => m.activeSelf);
 		Assert.True(Named("Tentacle(Clone)").Single().transform.position == km[(int)r[2]].transform.position);

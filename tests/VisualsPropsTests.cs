@@ -34,6 +34,18 @@ public class VisualsPropsTests : VisualsBase
 		Assert.False(a.IsPlaying("idle"));
 		RunFor(0.04f);
 		Assert.True(a.IsPlaying("idle"));
+		// One idle and one short click: a second tap plays the click again, which holds its end until the fade.
+		Animation b = Clips(Go("Doodad2"), "idle", 2, "poke", 0.1f);
+		GenericDoodadLegacyAnim d2 = Add<GenericDoodadLegacyAnim>(b.gameObject);
+		d2.idleName = "idle"; d2.clickedName = "poke";
+		Run(1);
+		d2.Clicked();
+		RunFor(0.05f);
+		d2.Clicked();
+		RunFor(0.12f);
+		Assert.True(b.IsPlaying("poke"));
+		RunFor(0.1f);
+		Assert.True(b.IsPlaying("idle"));
 	}
 
 	[Fact]
@@ -51,6 +63,10 @@ public class VisualsPropsTests : VisualsBase
 		Assert.True(a.IsPlaying("poke") && !a.IsPlaying("idle") && b.IsPlaying("poke") && b.IsPlaying("idle"));
 		RunFor(0.52f);
 		Assert.True(a.IsPlaying("idle"));
+		// The additive click, done, starts over.
+		RunFor(0.6f);
+		b.SendMessage("Clicked");
+		Near(0, b["poke"].time);
 	}
 
 	[Fact]
@@ -127,16 +143,17 @@ public class VisualsPropsTests : VisualsBase
 	{
 		GameObject go = Go("Node");
 		go.SetActive(false);
-		Animation a = Clips(go, "lvlnode_cleared", 1, "lvlnode_cleared_idle", 1, "windy", 1, "windyClick", 1);
-		a.clip = a["lvlnode_cleared"].clip;
+		Animation a = Clips(go, "cleared", 1, "clearedIdle", 1, "windy", 1, "windyClick", 1);
+		a.clip = a["cleared"].clip;
 		LevelNodeLegacyAnim n = Add<LevelNodeLegacyAnim>(go);
+		n.clearedName = "cleared"; n.clearedIdleName = "clearedIdle";
 		n.clearedIdleWindyName = "windy"; n.clearedIdleWindyClickedName = "windyClick";
 		// The default clip plays by itself once the node is enabled.
 		go.SetActive(true);
 		RunFor(0.9f);
-		Assert.False(a.IsPlaying("lvlnode_cleared_idle"));
+		Assert.False(a.IsPlaying("clearedIdle"));
 		Run(2);
-		Assert.True(a.IsPlaying("lvlnode_cleared_idle"));
+		Assert.True(a.IsPlaying("clearedIdle"));
 		go.SendMessage("Clicked");
 		Assert.True(a.IsPlaying("windyClick"));
 	}
@@ -226,9 +243,13 @@ public class VisualsPropsTests : VisualsBase
 		Add<BoxCollider>(go).size = V(40, 40, 1);
 		Add<SpawnFXOnClickLocation>(go).FXPrefab = Prefab("Dust");
 		// A quarter of the view left and down: x -0.5 * 5 * 16/9, y 6 - 2.5, in front of the box at z -0.5.
+		// The tap is also reported as a mouse press there.
 		Input.SetTouches(new Touch(0, new Vector2(320, 180), TouchPhase.Began));
+		Input.SetMousePosition(V(320, 180));
+		Input.SetMouseButton(0, true);
 		Run(1);
 		Input.SetTouches();
+		Input.SetMouseButton(0, false);
 		Near(V(-5 * 16 / 9f / 2, 3.5f, -0.6f), Named("Dust(Clone)")[0].transform.position, 1e-3f);
 		// At y 8.5, over the 8.2 limit, nothing; lower down, one more.
 		Input.SetMousePosition(V(960, 540));
