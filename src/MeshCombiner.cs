@@ -79,7 +79,9 @@ public class MeshCombiner : MonoBehaviour
 
             MeshComb curMeshComb = objs[goHash];
 
+            int subMesh = -1;
             foreach (Material mat in rend.sharedMaterials) { 
+                subMesh++;
                 if (mat == null)
                     continue;
                 if (!curMeshComb.CI.ContainsKey(mat)) {
@@ -90,6 +92,8 @@ public class MeshCombiner : MonoBehaviour
                 CombineInstance ci = new CombineInstance
                 {
                     mesh = filt.sharedMesh,
+                    // Material i draws sub-mesh i; materials past the last sub-mesh draw the last one again.
+                    subMeshIndex = Math.Min(subMesh, filt.sharedMesh.subMeshCount - 1),
                     transform = thisInvWorldM * filt.transform.localToWorldMatrix,
                 };
 
@@ -104,6 +108,9 @@ public class MeshCombiner : MonoBehaviour
             foreach (KeyValuePair<Material, List<CombineInstance>> list2 in keyVal.Value.CI)
             {
                 GameObject go = Instantiate(keyVal.Value.GO) as GameObject;
+                // The clone only hosts the combined mesh; its copied children would draw their meshes again.
+                foreach (Transform child in go.transform)
+                    Destroy(child.gameObject);
 
                 go.transform.parent = transform;
                 // reset local position
@@ -113,7 +120,7 @@ public class MeshCombiner : MonoBehaviour
 
                 go.GetComponent<MeshFilter>().sharedMesh = new Mesh();
                 go.GetComponent<MeshFilter>().sharedMesh.CombineMeshes(list2.Value.ToArray(), true, true);
-                    go.GetComponent<MeshRenderer>().material = list2.Key;
+                    go.GetComponent<MeshRenderer>().sharedMaterials = new Material[] { list2.Key };
             }
         }
 

@@ -105,6 +105,27 @@ public class VisualsEffectsTests : VisualsBase
 	}
 
 	[Fact]
+	public void MeshCombiner_GivesEachMaterialItsSubMesh_AloneOnAChildlessClone()
+	{
+		GameObject root = Go("Level");
+		Material a = new Material("A"), b = new Material("B");
+		GameObject p = Part("P", root.transform, 0, 0, 255, a);
+		Part("C", p.transform, 3, 0, 255, a);
+		Mesh m = p.GetComponent<MeshFilter>().sharedMesh;
+		m.subMeshCount = 2;
+		m.SetTriangles(new[] { 2, 1, 0 }, 1);
+		p.renderer.sharedMaterials = new[] { a, b };
+		Add<MeshCombiner>(root);
+		Run(1);
+		// One clone a material, without the copied child C; B's holds only sub-mesh 1.
+		MeshFilter[] f = root.GetComponentsInChildren<MeshFilter>();
+		Assert.Equal(new[] { "P(Clone)", "P(Clone)" }, f.Select(x => x.name));
+		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, f[0].sharedMesh.triangles);
+		Assert.Equal(new[] { b }, f[1].renderer.sharedMaterials);
+		Assert.Equal(new[] { 2, 1, 0 }, f[1].sharedMesh.triangles);
+	}
+
+	[Fact]
 	public void Murmur3_HashesStreamedBytesAsOne_MatchesTheReference_AndKeysADictionary()
 	{
 		byte[] data = System.Text.Encoding.ASCII.GetBytes("The quick brown fox jumps over the lazy dog");

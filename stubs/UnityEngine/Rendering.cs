@@ -82,6 +82,7 @@ namespace UnityEngine
     public struct CombineInstance
     {
         public Mesh mesh;
+        public int subMeshIndex;
         public Matrix4x4 transform;
     }
 
@@ -90,7 +91,7 @@ namespace UnityEngine
     {
         internal MeshFilter m_Owner;
         Vector3[] m_Vertices = new Vector3[0];
-        int[] m_Triangles = new int[0];
+        int[][] m_Triangles = { new int[0] };   // one array a sub-mesh
         Vector2[] m_Uv = new Vector2[0];
         Color32[] m_Colors = new Color32[0];
 
@@ -99,17 +100,28 @@ namespace UnityEngine
         internal Mesh(Mesh src)
         {
             name = src.name;
-            m_Vertices = src.vertices; m_Triangles = src.triangles; m_Uv = src.uv; m_Colors = src.colors32;
+            m_Vertices = src.vertices; m_Triangles = (int[][])src.m_Triangles.Clone(); m_Uv = src.uv; m_Colors = src.colors32;
         }
 
         public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = (Vector3[])value.Clone(); } }
-        public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = (int[])value.Clone(); } }
+        // All sub-meshes' triangles; setting them leaves one sub-mesh.
+        public int[] triangles
+        {
+            get { var all = new List<int>(); foreach (int[] t in m_Triangles) all.AddRange(t); return all.ToArray(); }
+            set { m_Triangles = new[] { (int[])value.Clone() }; }
+        }
+        public int subMeshCount
+        {
+            get { return m_Triangles.Length; }
+            set { int n = m_Triangles.Length; System.Array.Resize(ref m_Triangles, value); for (; n < value; n++) m_Triangles[n] = new int[0]; }
+        }
+        public void SetTriangles(int[] triangles, int submesh) { m_Triangles[submesh] = (int[])triangles.Clone(); }
         public Vector2[] uv { get { return (Vector2[])m_Uv.Clone(); } set { m_Uv = (Vector2[])value.Clone(); } }
         public Color32[] colors32 { get { return (Color32[])m_Colors.Clone(); } set { m_Colors = (Color32[])value.Clone(); } }
 
-        // Appends every instance's mesh: vertices through its matrix (when useMatrices), triangles offset by the
-        // vertices before them; uv and colours are kept when any part has them (zero / white for the others).
-        // Sub-meshes are not kept apart here, so mergeSubMeshes changes nothing.
+        // Appends every instance's mesh: vertices through its matrix (when useMatrices), the triangles of its sub-mesh
+        // subMeshIndex offset by the vertices before them; uv and colours are kept when any part has them (zero /
+        // white for the others). The result is one sub-mesh here, so mergeSubMeshes changes nothing.
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
         {
             var verts = new List<Vector3>();
@@ -127,7 +139,7 @@ namespace UnityEngine
                 Mesh m = ci.mesh;
                 int start = verts.Count;
                 foreach (Vector3 v in m.m_Vertices) verts.Add(useMatrices ? ci.transform.MultiplyPoint(v) : v);
-                foreach (int t in m.m_Triangles) tris.Add(t + start);
+                foreach (int t in m.m_Triangles[ci.subMeshIndex]) tris.Add(t + start);
                 for (int i = 0; i < m.m_Vertices.Length; i++)
                 {
                     if (anyUv) uvs.Add(i < m.m_Uv.Length ? m.m_Uv[i] : Vector2.zero);
@@ -135,7 +147,7 @@ namespace UnityEngine
                 }
             }
             m_Vertices = verts.ToArray();
-            m_Triangles = tris.ToArray();
+            m_Triangles = new[] { tris.ToArray() };
             m_Uv = uvs.ToArray();
             m_Colors = cols.ToArray();
         }
