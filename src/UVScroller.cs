@@ -49,13 +49,14 @@ public class UVScroller : MonoBehaviour {
             uvScroll.y = Mathf.Repeat(vScroll * localTime, 1);
         }
         uvScroll.z = uvScale;
-        transform.renderer.material.SetVector("_UVScroll", uvScroll);
+        // The first material is written here unless another one is selected.
+        if (specificMatIndex <= 0) transform.renderer.material.SetVector("_UVScroll", uvScroll);
 
         int i = 0;
         foreach (Material mat in transform.renderer.materials) {
             // With a valid index only that material is written; -1 writes every material with the
             // property.
-            if (specificMatIndex != -1 && specificMatIndex <= transform.renderer.materials.Length) {
+            if (specificMatIndex != -1 && specificMatIndex < transform.renderer.materials.Length) {
                 if (mat.HasProperty("_UVScroll") && specificMatIndex == i) {
                     mat.SetVector("_UVScroll", uvScroll);
                 }

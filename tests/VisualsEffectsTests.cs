@@ -24,7 +24,8 @@ public class VisualsEffectsTests : VisualsBase
 		Run(10);
 		float t = Time.time;
 		Near(V4(0.35f * t, 0.1f * t, 2, 0), go.renderer.material.GetVector("_UVScroll"));
-		// With a material index only that one of the others is written.
+		// With a material index only that one is written.
+		Near(Vector4.zero, one.renderer.materials[0].GetVector("_UVScroll"));
 		Near(Vector4.zero, one.renderer.materials[1].GetVector("_UVScroll"));
 		Near(V4(t, 0, 1, 0), one.renderer.materials[2].GetVector("_UVScroll"));
 		s.newSpeedU(1);
