@@ -87,9 +87,9 @@ public class VertexVegitationAnim : MonoBehaviour {
             msh.colors32 = new Color32[msh.vertices.Length];
             colors = msh.colors32;
             for (; i < msh.colors32.Length; i++) {
-                msh.colors32[i] = tempCol;
                 colors[i] = tempCol;
             }
+            msh.colors32 = colors;
         } else {
             colors = msh.colors32;
         }
@@ -105,9 +105,9 @@ public class VertexVegitationAnim : MonoBehaviour {
     void Update() {
         int i = 0, b = 0;
         for (; i < vertices.Length; i++) {
-            // Alpha 0 vertices stay fixed; partial alpha scales the motion, e.g. 128 gives about
-            // half.
-            if (colors[i].a != 0) {
+            // Alpha 0 vertices, and all of a mesh without colours, stay fixed; partial alpha scales
+            // the motion, e.g. 128 gives about half.
+            if (i < colors.Length && colors[i].a != 0) {
                 float weight = colors[i].a / 255f;
                 // x+y as phase makes the wave travel across the mesh.
                 float vertVal = verticesOrg[i].x + verticesOrg[i].y;

@@ -54,7 +54,12 @@ public class VisualsEffectsTests : VisualsBase
 		Material leaf = new Material("Leaf");
 		GameObject a = Part("A", bush.transform, 9, 0, 255, leaf), b = Part("B", bush.transform, 0, 2, 0, leaf);
 		Add<VertexVegitationAnim>(bush);
+		GameObject white = Go("White");
+		Part("C", white.transform, 0, 0, 0, leaf);
+		Add<VertexVegitationAnim>(white).paintWhite = true;
 		Run(3);
+		// paintWhite paints the combined mesh itself.
+		Assert.All(white.transform.Find("Combined mesh").GetComponent<MeshFilter>().sharedMesh.colors32, c => Assert.True(c.r == 255 && c.a == 255));
 		Transform comb = bush.transform.Find("Combined mesh");
 		Assert.True(!a.renderer.enabled && !b.renderer.enabled && comb.renderer.sharedMaterial == leaf);
 		Vector3[] v = comb.GetComponent<MeshFilter>().mesh.vertices;
