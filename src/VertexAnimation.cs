@@ -30,6 +30,7 @@ public class VertexAnimationCache
 		while(!myWWW.isDone) {}
 		
 		MemoryStream memStream = new MemoryStream(myWWW.bytes);
+		myWWW.Dispose();
 		
 		BinaryReader mega = new BinaryReader(memStream);
 		
@@ -43,6 +44,7 @@ public class VertexAnimationCache
 					while(!animWWW.isDone) {}
 
 					MemoryStream	animFileMem = new MemoryStream(animWWW.bytes);
+					animWWW.Dispose();
 					BinaryReader	reader = new BinaryReader(animFileMem);
 					
 					//.pc2
@@ -200,9 +202,10 @@ public class VertexAnimator : MonoBehaviour, IIsResolved
 		// changed.
 		Mesh meshAttached = gameObject.GetComponent<MeshFilter>().mesh;
 
-		// Example: inverse fps 0.1 and time 0.25 give index 2.5, so frames 2 and 3 are blended
-		// half and half.
-		float frameIndex = time / a_Anim.m_InverseFps; 
+		// Each cached frame lasts sample rate times inverse fps, as in _GetLength. Example: sample
+		// rate 1, inverse fps 0.1 and time 0.25 give index 2.5, so frames 2 and 3 are blended half
+		// and half.
+		float frameIndex = time / (a_Anim.m_SampleRate * a_Anim.m_InverseFps); 
 		int min = Math.Min(Mathf.FloorToInt(frameIndex), a_Anim.m_VertexCoords.Count - 1);
 		int max = Math.Min(Mathf.CeilToInt(frameIndex), a_Anim.m_VertexCoords.Count - 1);
 
@@ -295,7 +298,8 @@ public class VertexAnimator : MonoBehaviour, IIsResolved
 				}
 			}
 
-			m_PlayingQueue.RemoveAt(0);
+			// A handler may have called Play, which already replaced the finished clip.
+			m_PlayingQueue.Remove(playing);
 		}
 	}
 };

@@ -88,6 +88,16 @@ public class VisualsSnakeTests : VisualsBase
 		Run(10);
 		Near(V(1, 0), mf.mesh.vertices[0], 1e-3f);
 		Assert.True(va.Playing && done.Count == 1);
+		// A completion handler's Play starts the next clip.
+		va.m_AnyAnimationCompleted += n => va.Play("wave", VertexAnimator.PlayMode.Loop);
+		va.Play("wave", VertexAnimator.PlayMode.ToEnd, 10);
+		Run(2);
+		Assert.True(va.Playing && done.Count == 2);
+		// At sample rate 2 each frame lasts 0.2 s: 0.16 s shows frame 0.8.
+		body["wave"].m_SampleRate = 2;
+		va.Play("wave", VertexAnimator.PlayMode.ToEnd);
+		Run(8);
+		Near(V(0.8f, 0), mf.mesh.vertices[0]);
 	}
 
 	[Fact]

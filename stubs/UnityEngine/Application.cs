@@ -125,7 +125,7 @@ namespace UnityEngine
     }
 
     // Reads a local file at once.
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -142,6 +142,9 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public string error { get; private set; }
+
+        // Lets go of the downloaded bytes.
+        public void Dispose() { bytes = null; }
     }
 
     public struct LayerMask
