@@ -67,7 +67,8 @@ public class CameraBackground : MonoBehaviour {
 	void Update () {
 		Camera cam = gameObject.GetComponent<Camera>();
 		// UVs depend on pixel size, so they are rebuilt only when it changes.
-		if(cam.pixelHeight != m_PrevPixHeight || cam.pixelWidth != m_PrevPixWidth){
+		// Nothing to update when Start gave up for want of a camera or material.
+		if(gradientPlane && (cam.pixelHeight != m_PrevPixHeight || cam.pixelWidth != m_PrevPixWidth)){
 			UpdateUVs();
 		}
 	}

@@ -159,9 +159,9 @@ public class Goal2UV : MonoBehaviour{
 		goalParticleMat.SetVector("_Offset", new Vector4(transform.position.x-0.5f, transform.position.y-0.5f, 0, 0));
 		goalParticleMat.SetVector("_Rotation", rotationMatrix);
 
-		aCutoff1WrappedTime = Mathf.Repeat(aCutoff1WrappedTime+0.7f*Time.deltaTime,360f);
-		aCutoff2WrappedTime = Mathf.Repeat(aCutoff2WrappedTime+1.4f*Time.deltaTime,360f);
-		aCutoff3WrappedTime = Mathf.Repeat(aCutoff3WrappedTime+2.9f*Time.deltaTime,360f);
+		aCutoff1WrappedTime = Mathf.Repeat(aCutoff1WrappedTime+0.7f*Time.deltaTime,wrapTimeLimit);
+		aCutoff2WrappedTime = Mathf.Repeat(aCutoff2WrappedTime+1.4f*Time.deltaTime,wrapTimeLimit);
+		aCutoff3WrappedTime = Mathf.Repeat(aCutoff3WrappedTime+2.9f*Time.deltaTime,wrapTimeLimit);
 
 		// aCutoff1 stays within 0.1–0.3, the other two within 0.25–0.75.
 		aCutoff1 = Mathf.Sin(aCutoff1WrappedTime)*0.1f+0.2f;

@@ -18,8 +18,8 @@ public class SpeedToAnimator : MonoBehaviour {
         } else {
             anim = GetComponent<Animator>();
         }
-        // Starts from world position, but later frames compare parent local positions.
-        prevPos = transform.position;
+        // Every frame compares the parent's local positions.
+        prevPos = transform.parent.localPosition;
 	}
 
     void FixedUpdate() {

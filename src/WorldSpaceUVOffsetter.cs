@@ -22,9 +22,9 @@ public class WorldSpaceUVOffsetter : MonoBehaviour {
 		tmp.x -= 0.5f;
 		tmp.y -= 0.5f;
   
-		float theta = Mathf.Repeat(Time.time, 2.0f * Mathf.PI);
-		float sintheta = Mathf.Sin(rotationSpeed * theta);
-		float costheta = Mathf.Cos(rotationSpeed * theta);
+		float theta = Mathf.Repeat(rotationSpeed * Time.time, 2.0f * Mathf.PI);
+		float sintheta = Mathf.Sin(theta);
+		float costheta = Mathf.Cos(theta);
 		rotationMatrix.x = costheta;
 		rotationMatrix.y = -sintheta;
 		rotationMatrix.z = sintheta;
