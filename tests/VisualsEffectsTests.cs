@@ -108,26 +108,22 @@ public class VisualsEffectsTests : VisualsBase
 		Assert.Equal(new[] { "A(Clone)", "C(Clone)", "D(Clone)" }, f.Select(x => x.name));
 		for (int i = 0; i < 6; i++) Near(Both[i], f[0].sharedMesh.vertices[i]);
 		Assert.True(f[0].sharedMesh.triangles.SequenceEqual(new[] { 0, 1, 2, 3, 4, 5 }) && f[0].renderer.sharedMaterial == stone);
-	}
-
-	[Fact]
-	public void MeshCombiner_GivesEachMaterialItsSubMesh_AloneOnAChildlessClone()
-	{
-		GameObject root = Go("Level");
-		Material a = new Material("A"), b = new Material("B");
-		GameObject p = Part("P", root.transform, 0, 0, 255, a);
-		Part("C", p.transform, 3, 0, 255, a);
+		// A part with a child and two materials on two sub-meshes: one clone a material, without the copied child;
+		// B's holds only sub-mesh 1.
+		GameObject root2 = Go("Level2");
+		Material ma = new Material("A"), mb = new Material("B");
+		GameObject p = Part("P", root2.transform, 0, 0, 255, ma);
+		Part("C", p.transform, 3, 0, 255, ma);
 		Mesh m = p.GetComponent<MeshFilter>().sharedMesh;
 		m.subMeshCount = 2;
 		m.SetTriangles(new[] { 2, 1, 0 }, 1);
-		p.renderer.sharedMaterials = new[] { a, b };
-		Add<MeshCombiner>(root);
+		p.renderer.sharedMaterials = new[] { ma, mb };
+		Add<MeshCombiner>(root2);
 		Run(1);
-		// One clone a material, without the copied child C; B's holds only sub-mesh 1.
-		MeshFilter[] f = root.GetComponentsInChildren<MeshFilter>();
+		f = root2.GetComponentsInChildren<MeshFilter>();
 		Assert.Equal(new[] { "P(Clone)", "P(Clone)" }, f.Select(x => x.name));
 		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, f[0].sharedMesh.triangles);
-		Assert.Equal(new[] { b }, f[1].renderer.sharedMaterials);
+		Assert.Equal(new[] { mb }, f[1].renderer.sharedMaterials);
 		Assert.Equal(new[] { 2, 1, 0 }, f[1].sharedMesh.triangles);
 	}
 
