@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 14 and 15: the level camera's pan, zoom, clamp and easing, and the goal arrows.</summary>
+/// <summary>The level camera's pan, zoom, clamp and easing, and the goal arrows.</summary>
 public class CameraTests : VisualsBase
 {
 	const float Px = 10f / 720;   // world units per pixel at orthographic size 5

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The example's map ("LevelSelector"): progress shown on the tiles (job 12) and choosing a level (job 13).</summary>
+/// <summary>The example's map ("LevelSelector"): progress shown on the tiles and choosing a level.</summary>
 public class FrontMapTests : FrontBase
 {
 	static LevelNode Node(string a_Level)

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The splash (job 16), the title (17), the credits (18) and the transitions (19) of the example.</summary>
+/// <summary>The splash, the title, the credits and the transitions of the example.</summary>
 public class FrontMenuTests : FrontBase
 {
 	[Theory]

@@ -3,7 +3,7 @@ using InControl;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Settings (job 20), key bindings (22) and the full version (23), as the example's front end offers them.</summary>
+/// <summary>Settings, key bindings and the full version, as the example's front end offers them.</summary>
 public class FrontSettingsTests : FrontBase
 {
 	static void ToTitle()

@@ -1,10 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-11 (playing a level), each played as a player does on the example's scenes.</summary>
+/// <summary>Playing a level, each part played as a player does on the example's scenes.</summary>
 public class LevelPlayTests : LevelBase
 {
-	// Job 1 and the selection rule: keys move the picked snake; Switch Bird cycles the living snakes; SwappedBird
+	// The selection rule: keys move the picked snake; Switch Bird cycles the living snakes; SwappedBird
 	// fires on each change but not at load nor when the picked snake drops out; SwitchBirdTutorial despawns its
 	// hint on the first swap and records its key when the level ends.
 	[Fact]
@@ -38,7 +38,7 @@ public class LevelPlayTests : LevelBase
 		Engine.Frame();
 	}
 
-	// Job 2: a click on another snake picks it (a swap); a drag moves it a cell per unit dragged, showing the
+	// A click on another snake picks it (a swap); a drag moves it a cell per unit dragged, showing the
 	// two helper arrows while the button is held.
 	[Fact]
 	public void MouseClickAndDrag()
@@ -74,7 +74,7 @@ public class LevelPlayTests : LevelBase
 		Touches();
 	}
 
-	// Job 3: a tap picks a snake, a swipe moves it; while a second finger is down single-finger moves are refused.
+	// A tap picks a snake, a swipe moves it; while a second finger is down single-finger moves are refused.
 	[Fact]
 	public void TouchTapAndSwipe()
 	{
@@ -93,7 +93,7 @@ public class LevelPlayTests : LevelBase
 		AssertRows(".......*", "aA...Bb.", "########");
 	}
 
-	// Job 4: the GUI arrows move the picked snake in their four directions.
+	// The GUI arrows move the picked snake in their four directions.
 	[Fact]
 	public void GuiArrows()
 	{
@@ -108,7 +108,7 @@ public class LevelPlayTests : LevelBase
 		AssertRows(".....*", ".aA...", ".a....", "######");
 	}
 
-	// Job 5: eating grows the snake and removes the fruit; FoodArrow hides, TutorialStuff's arrows follow the
+	// Eating grows the snake and removes the fruit; FoodArrow hides, TutorialStuff's arrows follow the
 	// fruit and its hints the first moves; TriggerStuckFoodUndo shows its effect at its length.
 	[Fact]
 	public void EatingAndItsHelpers()
@@ -130,7 +130,7 @@ public class LevelPlayTests : LevelBase
 		Assert.NotNull(Utility.RecurseFind("StuckEffect(Clone)", GameObject.Find("Undo").transform));
 	}
 
-	// Job 6 and the spike and falling-out rules: a spike kills (m_Killed, the death trigger, Kill, m_DropControls):
+	// The spike and falling-out rules: a spike kills (m_Killed, the death trigger, Kill, m_DropControls):
 	// the snake stays visible but leaves the grid and no longer moves; the camera picks the other snake, which
 	// falls out of the grid and dies; an undo brings it back.
 	[Fact]
@@ -158,7 +158,7 @@ public class LevelPlayTests : LevelBase
 		AssertRows("*.......", ".aA.....", "##..^.##", "##....##");
 	}
 
-	// Job 6: when the first snake dies, the camera picks the one after it.
+	// When the first snake dies, the camera picks the one after it.
 	[Fact]
 	public void DeathOfTheFirstSnakePicksTheNext()
 	{
@@ -168,7 +168,7 @@ public class LevelPlayTests : LevelBase
 		Assert.Same(Snk(1).gameObject, Cam.m_CurSnake);
 	}
 
-	// Job 7 and the goal rules: the goal stays shut while fruit is left (the snake passes over it), opens when the
+	// The goal rules: the goal stays shut while fruit is left (the snake passes over it), opens when the
 	// last is eaten and pulls in a snake that falls into it, a part at a time from the tail (m_Sucking counts
 	// down, Goal2UV pulses), completing AllSnakesInGoal; the goal slots complete FillAllWormHolesGoal when all are covered.
 	[Fact]
@@ -199,7 +199,7 @@ public class LevelPlayTests : LevelBase
 		Assert.Equal(LevelState.JustCompleted, SSM.GetState("Level3"));
 	}
 
-	// Job 8: finishing raises FinnishedLevel once and saves JustCompleted; input is blocked; the finish effect
+	// Finishing raises FinnishedLevel once and saves JustCompleted; input is blocked; the finish effect
 	// plays and the clouds close to the map, sooner once a key hurries them.
 	[Fact]
 	public void Finishing()
@@ -223,7 +223,7 @@ public class LevelPlayTests : LevelBase
 		Assert.Equal("LevelSelector", Application.loadedLevelName);
 	}
 
-	// Job 9: undo by key, middle mouse and GUI (with its effect), redo by GUI up to the last step, restart by key
+	// Undo by key, middle mouse and GUI (with its effect), redo by GUI up to the last step, restart by key
 	// and by GUI (with its effect), all through CurrentStep.
 	[Fact]
 	public void UndoRedoRestart()
@@ -270,7 +270,7 @@ public class LevelPlayTests : LevelBase
 		WaitScene("Tutorial");
 	}
 
-	// Job 10: quitting inside a level and starting again, Play returns to that level at the same step.
+	// Quitting inside a level and starting again, Play returns to that level at the same step.
 	[Fact]
 	public void ResumeAfterRestart()
 	{
@@ -287,7 +287,7 @@ public class LevelPlayTests : LevelBase
 		AssertRows("........", "........", ".aA*.*G.", "########");
 	}
 
-	// Job 11: VisibleInArea despawns its hint while no snake is in its box and spawns it when one enters;
+	// VisibleInArea despawns its hint while no snake is in its box and spawns it when one enters;
 	// DisplayLevel labels the level.
 	[Fact]
 	public void AreaHintAndLevelLabel()

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level rules' branches (issue 5) and job 21, saving, through the calls their callers make.</summary>
+/// <summary>The level rules' branches and saving, through the calls their callers make.</summary>
 public class LevelRulesTests : LevelBase
 {
 	// Blocked moves, one row per refusal branch: refused, nothing moves and no step is recorded.
@@ -117,7 +117,7 @@ public class LevelRulesTests : LevelBase
 		AssertRows("..A..*", ".aa...", "######");
 	}
 
-	// Job 21: main.sav is written through main.sav.tmp and read back by a new start (levels, values, camera,
+	// main.sav is written through main.sav.tmp and read back by a new start (levels, values, camera,
 	// history); a leftover .tmp with no main.sav is taken as the newest save; the progress queries.
 	[Fact]
 	public void SaveFileAndProgress()

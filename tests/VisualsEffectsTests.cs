@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 29 to 33: material and mesh effects, particles and world events, fireworks, the finale, audio.</summary>
+/// <summary>Material and mesh effects, particles and world events, fireworks, the finale, audio.</summary>
 public class VisualsEffectsTests : VisualsBase
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 26 to 28: clickable props, animation helpers and ambient movers.</summary>
+/// <summary>Clickable props, animation helpers and ambient movers.</summary>
 public class VisualsPropsTests : VisualsBase
 {
 	[Fact]

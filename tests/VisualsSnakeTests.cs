@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 24 and 25: the snake's and the goal's look.</summary>
+/// <summary>The snake's and the goal's look.</summary>
 public class VisualsSnakeTests : VisualsBase
 {
 	// Head at (1,1) of a grid that does not run, body below it; the head's Animator has six layers.

@@ -4,7 +4,7 @@ using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 34 to 36: the data tracker, the debugging helpers and the public helper calls.</summary>
+/// <summary>The data tracker, the debugging helpers and the public helper calls.</summary>
 public class VisualsToolsTests : VisualsBase
 {
 	[Fact]
