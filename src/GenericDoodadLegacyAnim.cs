@@ -54,8 +54,8 @@ public class GenericDoodadLegacyAnim : MonoBehaviour {
 		if (useRandomStartIdle)
 		{
 			// Values 0 to 4 pick the first idle and 5 to 9 the second, an even split.
-			int idle = Random.Range(0,10);
-			if (idle < 5)
+			int roll = Random.Range(0,10);
+			if (roll < 5)
 			{
 				animation.CrossFade(idleName, 0f);
 				if (useRandomTime)

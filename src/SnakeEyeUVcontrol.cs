@@ -43,8 +43,8 @@ public class SnakeEyeUVcontrol : MonoBehaviour {
             uscale = rightEyeJoint.localScale.x;
 
             // Packs offset and scale into one colour: r,g = offset, b,a = scale.
-            var test = new Color(uoffset, voffset, uscale, vscale);
-            headMsh.renderer.materials[index].SetColor("_UVmatrix", test);
+            var uvMatrix = new Color(uoffset, voffset, uscale, vscale);
+            headMsh.renderer.materials[index].SetColor("_UVmatrix", uvMatrix);
         }	
 	}
 }

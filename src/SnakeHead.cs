@@ -75,7 +75,7 @@ public class SnakeHead : MonoBehaviour
 
 	public void Update()
 	{
-		AnimatorStateInfo grump = animator.GetCurrentAnimatorStateInfo(0);
+		AnimatorStateInfo baseState = animator.GetCurrentAnimatorStateInfo(0);
 
 		// The look-at layer (3) is only driven on controllers with more than five layers.
 		if(animator.layerCount > 5)
@@ -84,7 +84,7 @@ public class SnakeHead : MonoBehaviour
 			float blend = animator.GetLayerWeight(3);
 			// Looking around is suppressed while sleeping, eating or clicked, and the layer then
 			// fades out at m_BlendSpeed.
-			if(m_LookAt && !animator.GetBool("sleeping") && grump.tagHash != Animator.StringToHash("eating") && grump.tagHash != Animator.StringToHash("clicked"))
+			if(m_LookAt && !animator.GetBool("sleeping") && baseState.tagHash != Animator.StringToHash("eating") && baseState.tagHash != Animator.StringToHash("clicked"))
 			{
 				Transform trans = Utility.FindParentWithScript<Snake>(transform);
 				GridLogic gridlogic = Utility.FindParentWithScript<GridLogic>(trans.transform).GetComponent<GridLogic>();
@@ -128,7 +128,7 @@ public class SnakeHead : MonoBehaviour
 			}
 		}
 
-		if( grump.normalizedTime >= 1 && grump.tagHash == idleStateTag)
+		if( baseState.normalizedTime >= 1 && baseState.tagHash == idleStateTag)
 		{
 			//Only show one of the two idle animations
 			randomIdle = UnityEngine.Random.Range(0,2);

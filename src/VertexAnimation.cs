@@ -32,12 +32,12 @@ public class VertexAnimationCache
 		MemoryStream memStream = new MemoryStream(myWWW.bytes);
 		myWWW.Dispose();
 		
-		BinaryReader mega = new BinaryReader(memStream);
+		BinaryReader indexReader = new BinaryReader(memStream);
 		
 		try
 		{
 			while(memStream.Position != memStream.Length) {
-				string fileName = mega.ReadString();  
+				string fileName = indexReader.ReadString();  
 				PointCacheFile anim = new PointCacheFile();
 				try {
 					WWW		animWWW = new WWW(Application.streamingAssetsPath + fileName);
