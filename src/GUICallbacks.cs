@@ -290,9 +290,9 @@ public class GUICallbacks : MonoBehaviour {
     /// <summary>
     /// Music covers both playlists, so ambience follows the music toggle.
     /// </summary>
-    void SetMusicState(bool m_Val)
+    void SetMusicState(bool a_Val)
     {
-        if(m_Val)
+        if(a_Val)
         {
             MasterAudio.UnmutePlaylist("PlaylistController");
             MasterAudio.UnmutePlaylist("PlaylistController_Ambience");
@@ -320,9 +320,9 @@ public class GUICallbacks : MonoBehaviour {
         SetSFXState(UIToggle.current.value);
     }
 
-    void SetSFXState(bool m_Val)
+    void SetSFXState(bool a_Val)
     {
-        if (m_Val)
+        if (a_Val)
         {
             MasterAudio.UnmuteBus("SFX");
         }

@@ -221,7 +221,7 @@ public class GameCameraMovement : CameraMovementBase
 
     // Yeah this is not the most efficient way but it will work
     //  in places where there's only few snakes
-    void RecurseSetAlpha(Transform a_Cur, float a_Val)
+    void RecurseSetScale(Transform a_Cur, float a_Val)
     {
         MeshRenderer l_MR = a_Cur.GetComponent<MeshRenderer>();
         if (l_MR != null)
@@ -231,7 +231,7 @@ public class GameCameraMovement : CameraMovementBase
 
         for (int i = 0; i < a_Cur.childCount; ++i)
         {
-            RecurseSetAlpha(a_Cur.GetChild(i), a_Val);
+            RecurseSetScale(a_Cur.GetChild(i), a_Val);
         }
     }
 
@@ -243,7 +243,7 @@ public class GameCameraMovement : CameraMovementBase
         float l_Length = Mathf.Min(1.0f, a_Diff.magnitude);
         l_ToMove.FindChild("MovingArrow").transform.localPosition = new Vector3(l_Length, 0.0f, -2.0f);
         l_ToMove.localRotation = a_Rot;
-        RecurseSetAlpha(l_ToMove, l_Length);
+        RecurseSetScale(l_ToMove, l_Length);
     }
 
 	void GLFinnishedLoad()

@@ -17,7 +17,7 @@ public class T6RainbowScript : MonoBehaviour {
 
     private float startTimer;
     private bool hasStarted;
-    private GameObject[] rainbowPrefabs;
+    private GameObject[] rainbows;
     private int curRainbowIndex, rainbowCount = 10;
     private float rainbowSpawnTime;
     private float doubleRainbowTimer;
@@ -38,25 +38,25 @@ public class T6RainbowScript : MonoBehaviour {
         }
         doubleRainbowSpawnOffset = Random.Range(doubleRainbowSpawnOffsetTime.x, doubleRainbowSpawnOffsetTime.y);
         rainbowSpawnTime = Random.Range(rainbowSpawnTimerSpan.x, rainbowSpawnTimerSpan.y);
-        rainbowPrefabs = new GameObject[rainbowCount];
+        rainbows = new GameObject[rainbowCount];
         int i = 0;
         Vector3 tempPos = transform.position;
         Quaternion tempRot = transform.rotation;
         prevRainbowRot = Random.Range(0f, 360f);
-        foreach (GameObject rainbow in rainbowPrefabs) {
+        foreach (GameObject rainbow in rainbows) {
             Vector3 spawnPos = tempPos;
             // Each copy sits 2 units further along -z so they layer without z-fighting.
             spawnPos.z -= (i * 2);
-            rainbowPrefabs[i] = Instantiate(rainbowPrefab, spawnPos, tempRot) as GameObject;
+            rainbows[i] = Instantiate(rainbowPrefab, spawnPos, tempRot) as GameObject;
             // Each new angle is 60–200° past the previous one, wrapped to 0–360.
             var rot = Mathf.Repeat(Random.Range(prevRainbowRot + 60f, prevRainbowRot + 200f), 360f);
             prevRainbowRot = rot;
-            rainbowPrefabs[i].transform.localRotation = Quaternion.Euler(0, 0, prevRainbowRot);
-            rainbowPrefabs[i].transform.parent = transform;
-            rainbowPrefabs[i].SetActive(false);
+            rainbows[i].transform.localRotation = Quaternion.Euler(0, 0, prevRainbowRot);
+            rainbows[i].transform.parent = transform;
+            rainbows[i].SetActive(false);
             i++;
         }
-        rainbowPrefabs[curRainbowIndex].SetActive(true);
+        rainbows[curRainbowIndex].SetActive(true);
 	}
 
     void Update() {
@@ -90,7 +90,7 @@ public class T6RainbowScript : MonoBehaviour {
             }
         }
 
-        foreach (GameObject go in rainbowPrefabs) {
+        foreach (GameObject go in rainbows) {
             Vector3 rot = go.transform.localEulerAngles;
             rot.z += rainbowRotationSpeed * Time.deltaTime;
             go.transform.localRotation = Quaternion.Euler(rot);
@@ -116,11 +116,11 @@ public class T6RainbowScript : MonoBehaviour {
 
         var rot = Mathf.Repeat(Random.Range(prevRainbowRot + 60f, prevRainbowRot + 200f), 360f);
         prevRainbowRot = rot;
-        rainbowPrefabs[curRainbowIndex].transform.localRotation = Quaternion.Euler(0, 0, rot);
-        rainbowPrefabs[curRainbowIndex].SetActive(true);
+        rainbows[curRainbowIndex].transform.localRotation = Quaternion.Euler(0, 0, rot);
+        rainbows[curRainbowIndex].SetActive(true);
         // Each pooled rainbow must carry a UVScroller.
-        rainbowPrefabs[curRainbowIndex].GetComponent<UVScroller>().uScroll = speed;
-        rainbowPrefabs[curRainbowIndex].SendMessage("newSpeedU", speed, SendMessageOptions.DontRequireReceiver);
+        rainbows[curRainbowIndex].GetComponent<UVScroller>().uScroll = speed;
+        rainbows[curRainbowIndex].SendMessage("newSpeedU", speed, SendMessageOptions.DontRequireReceiver);
     }
 
     void SetLevelDoneParams() {
@@ -130,9 +130,9 @@ public class T6RainbowScript : MonoBehaviour {
         rainbowSpawnTime = Random.Range(rainbowSpawnTimerSpan.x, rainbowSpawnTimerSpan.y);
         doubleRainbowChancePercent = 50;
         int i = 0;
-        foreach (GameObject eRainbow in rainbowPrefabs) {
+        foreach (GameObject eRainbow in rainbows) {
             speed = 0.35f;
-            rainbowPrefabs[i].SendMessage("newSpeedU", speed, SendMessageOptions.DontRequireReceiver);
+            rainbows[i].SendMessage("newSpeedU", speed, SendMessageOptions.DontRequireReceiver);
             i++;
         }
         hasStarted = true;
