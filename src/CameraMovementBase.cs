@@ -63,7 +63,7 @@ public class CameraMovementBase : MonoBehaviour {
 		}else{
 			// Remembers the most fingers down since all were lifted, so lifting one finger out of
 			// a pinch does not start a pan.
-			m_CurMaxTouch = Math.Max(m_CurMaxTouch, (int)Input.touchCount);
+			m_CurMaxTouch = Math.Max(m_CurMaxTouch, Input.touchCount);
 		}
 		bool controllerPanning = false;
 		if(MappedInput.Instance().m_Pan.Value.magnitude > 0.1f){
