@@ -47,7 +47,7 @@ public class MeshCombiner : MonoBehaviour
                 continue;
             }
 
-            MeshFilter filt = (MeshFilter)rend.gameObject.GetComponent<MeshFilter>();
+            MeshFilter filt = rend.gameObject.GetComponent<MeshFilter>();
 
             if (filt == null || filt.sharedMesh == null)
                 continue;
@@ -105,7 +105,7 @@ public class MeshCombiner : MonoBehaviour
 
         foreach (KeyValuePair<Murmur3, MeshComb> keyVal in objs)
         {
-            foreach (KeyValuePair<Material, List<CombineInstance>> list2 in keyVal.Value.CI)
+            foreach (KeyValuePair<Material, List<CombineInstance>> materialEntry in keyVal.Value.CI)
             {
                 GameObject go = Instantiate(keyVal.Value.GO) as GameObject;
                 // The clone only hosts the combined mesh; its copied children would draw their meshes again.
@@ -119,8 +119,8 @@ public class MeshCombiner : MonoBehaviour
                 go.transform.localScale = Vector3.one;
 
                 go.GetComponent<MeshFilter>().sharedMesh = new Mesh();
-                go.GetComponent<MeshFilter>().sharedMesh.CombineMeshes(list2.Value.ToArray(), true, true);
-                    go.GetComponent<MeshRenderer>().sharedMaterials = new Material[] { list2.Key };
+                go.GetComponent<MeshFilter>().sharedMesh.CombineMeshes(materialEntry.Value.ToArray(), true, true);
+                    go.GetComponent<MeshRenderer>().sharedMaterials = new Material[] { materialEntry.Key };
             }
         }
 

@@ -11,8 +11,8 @@ public class SaveStateRestore : MonoBehaviour
         // "false" mutes them.
         if(SaveStateManager.Instance().m_ValMap.ContainsKey("Music"))
         {
-            bool musicMuted = bool.Parse(SaveStateManager.Instance().m_ValMap["Music"]);
-            if(musicMuted)
+            bool musicOn = bool.Parse(SaveStateManager.Instance().m_ValMap["Music"]);
+            if(musicOn)
             {
                 MasterAudio.UnmutePlaylist("PlaylistController");
                 MasterAudio.UnmutePlaylist("PlaylistController_Ambience");
@@ -27,9 +27,9 @@ public class SaveStateRestore : MonoBehaviour
         // Unmute sfx here
         if(SaveStateManager.Instance().m_ValMap.ContainsKey("SFX"))
         {
-            bool sfxMuted = bool.Parse(SaveStateManager.Instance().m_ValMap["SFX"]);
+            bool sfxOn = bool.Parse(SaveStateManager.Instance().m_ValMap["SFX"]);
             
-            if(sfxMuted)
+            if(sfxOn)
                 MasterAudio.UnmuteBus("SFX");
             else
                 MasterAudio.MuteBus("SFX");

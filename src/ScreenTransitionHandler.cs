@@ -71,14 +71,14 @@ public class ScreenTransitionHandler : MonoBehaviour
 	public Vector4 CameraBounds(Camera camera)
 	{
 		//Get the half extents of the camera, so we know how far off screen the clouds have to move.
-		Vector2 Camera2 = new Vector2(camera.orthographicSize * Screen.width / Screen.height, camera.orthographicSize);
+		Vector2 halfExtents = new Vector2(camera.orthographicSize * Screen.width / Screen.height, camera.orthographicSize);
 
 		//A bit of padding so the clouds end up fully off screen.
-		Vector2 CPosition = new Vector2(0.2f,0.2f);
-		Vector2 Upper_Left_Corner = new Vector2(camera.transform.position.x, camera.transform.position.y) - (Camera2 + CPosition);
-		Vector2 Bottom_Right_Corner = new Vector2(camera.transform.position.x, camera.transform.position.y) + (Camera2 + CPosition);
+		Vector2 padding = new Vector2(0.2f,0.2f);
+		Vector2 minCorner = new Vector2(camera.transform.position.x, camera.transform.position.y) - (halfExtents + padding);
+		Vector2 maxCorner = new Vector2(camera.transform.position.x, camera.transform.position.y) + (halfExtents + padding);
 		
-		return new Vector4(Upper_Left_Corner.x, Upper_Left_Corner.y, Bottom_Right_Corner.x, Bottom_Right_Corner.y);
+		return new Vector4(minCorner.x, minCorner.y, maxCorner.x, maxCorner.y);
 	}
 
 	//Move our clouds.
