@@ -173,8 +173,7 @@ public class SaveStateManager
     {
         try
         {
-            string name = m_Flattened[a_Name];
-            return name;
+            return m_Flattened[a_Name];
         }
         catch(System.Exception)
         {
