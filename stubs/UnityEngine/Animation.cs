@@ -237,7 +237,6 @@ namespace UnityEngine
 
         public int tagHash { get { return m_Tag; } }
         public float normalizedTime { get { return m_Time; } }
-        public float length { get { return 1; } }
         public bool IsName(string name) { return Animator.StringToHash(name) == m_Name; }
     }
 
@@ -246,7 +245,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         int m_LayerCount = 1;
-        float m_Speed = 1;
         bool m_LogWarnings = true;
         List<int> m_TagStates = new List<int>(), m_Tags = new List<int>();   // state name hash -> tag hash
 
@@ -267,8 +265,6 @@ namespace UnityEngine
             }
             return (int)~crc;
         }
-
-        public float speed { get { return m_Speed; } set { m_Speed = value; } }
 
         // The engine warns about a parameter the controller lacks; here every parameter exists once set.
         public bool logWarnings { get { return m_LogWarnings; } set { m_LogWarnings = value; } }
@@ -338,7 +334,6 @@ namespace UnityEngine
             else if (m_States[layer] != id) m_Times[layer] = 0;
             m_States[layer] = id;
         }
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
 
         public void ForceStateNormalizedTime(float normalizedTime)
@@ -351,7 +346,7 @@ namespace UnityEngine
         public void Update(float deltaTime)
         {
             Fit();
-            for (int i = 0; i < m_LayerCount; i++) if (m_States[i] != 0) m_Times[i] += deltaTime * m_Speed;
+            for (int i = 0; i < m_LayerCount; i++) if (m_States[i] != 0) m_Times[i] += deltaTime;
         }
 
         internal override void EngineUpdate(float a_DeltaTime) { Update(a_DeltaTime); }

@@ -140,7 +140,6 @@ namespace UnityEngine
 
         public bool isDone { get { return true; } }
         public byte[] bytes { get; private set; }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public string error { get; private set; }
 
         // Lets go of the downloaded bytes.

@@ -15,7 +15,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
         public bool loop;
         public bool playOnAwake = true;
 
@@ -33,7 +32,6 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get { Wake(); return m_Playing; } }
-        public float time { get { Wake(); return m_Time; } set { Wake(); m_Time = value; } }
 
         // Plays the clip from its start; without a clip nothing plays.
         public void Play() { m_Woken = true; m_Playing = clip != null; m_Time = 0; }

@@ -33,7 +33,6 @@ namespace UnityEngine
             if (playOnAwake) Play(false);
         }
 
-        public float time { get { Wake(); return m_Time; } }
         public int particleCount { get { Wake(); return m_Particles.Count; } }
         public bool isPlaying { get { Wake(); return m_Playing; } }
         public bool isStopped { get { Wake(); return !m_Playing; } }

@@ -227,7 +227,6 @@ namespace UnityEngine
     public class GUITexture : Behaviour
     {
         public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-        public Texture texture;
         public Rect pixelInset;
     }
 
@@ -268,7 +267,6 @@ namespace UnityEngine
         internal static void Reset() { depth = 0; color = Color.white; Drawn.Clear(); s_Frame = -1; }
 
         public static void Label(Rect position, string text) { Record(position, text, null, null); }
-        public static void Label(Rect position, string text, GUIStyle style) { Record(position, text, null, style); }
         public static void Label(Rect position, Texture image, GUIStyle style) { Record(position, null, image, style); }
     }
 
